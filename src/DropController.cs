@@ -50,6 +50,7 @@ public class DropController : MonoBehaviour {
 	void OnTriggerEnter(Collider other) {
 		if (other.gameObject.tag == "Player") {
 			_componentScoreController.ScoreReport(_componentDropMechanics.points);
+			Instantiate(pointsParticle, transform.position, transform.rotation);
 
 			// Energy 0.35 gives round(3.5) = 4, so 5 points show as 20; anything rounding below 1
 			// is raised to 1. Only the floating text is scaled; ScoreReport above gets the

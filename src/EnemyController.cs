@@ -268,6 +268,7 @@ public class EnemyController : MonoBehaviour {
 			
 			// Score and counter are updated even when there is no player, only the floating text
 			// needs one.
+			Instantiate(pointsParticle, transform.position, transform.rotation);
 			_componentScoreController.ScoreReport(_componentEnemyMechanics.points);
 
 			_componentGamePlayController.ChangeEnemyCounter(-1);

@@ -88,6 +88,7 @@ public class EnemyMechanics : MonoBehaviour
 			_patternVarient = Random.Range(0, 2);
 		}
 		SetShotType();
+		SetOnDeathBehavior();
 	}
 	
 	void Update ()

@@ -146,6 +146,10 @@ public class GameController : MonoBehaviour {
 		if (change > 0) {
 			_enemyCountForCurrentLevel += 1;
 		}
+		// Enemies report only here; a GamePlayController beside this one keeps its own count.
+		if (GetComponent<GamePlayController>()) {
+			GetComponent<GamePlayController>().ChangeEnemyCounter(change);
+		}
 	}
 	
 	void InitializeLevel() {

@@ -272,7 +272,7 @@ public class PlayerController : MonoBehaviour {
     /// animation names.
     /// </summary>
     private void SetAnimation () {
-        if ((!(Mathf.Abs(Input.GetAxis("HorizontalMove")) > 0) || Mathf.Abs(Input.GetAxis("VerticalMove")) > 0) && Mathf.Abs(Input.GetAxis("HorizontalFire")) > 0 && !(Mathf.Abs(Input.GetAxis("VerticalFire")) > 0)) {
+        if (!(Mathf.Abs(Input.GetAxis("HorizontalMove")) > 0 || Mathf.Abs(Input.GetAxis("VerticalMove")) > 0) && Mathf.Abs(Input.GetAxis("HorizontalFire")) > 0 && !(Mathf.Abs(Input.GetAxis("VerticalFire")) > 0)) {
             if (Input.GetAxis("HorizontalFire") > 0)
             {
                 _componentPackedSprite.DoAnim("IdleAttackEast");
@@ -283,7 +283,7 @@ public class PlayerController : MonoBehaviour {
                 _componentPackedSprite.DoAnim("IdleAttackWest");
                 _componentPackedSpriteShield.DoAnim("IdleAttackWest");
             }
-        } else if ((!(Mathf.Abs(Input.GetAxis("HorizontalMove")) > 0) || Mathf.Abs(Input.GetAxis("VerticalMove")) > 0) && !(Mathf.Abs(Input.GetAxis("HorizontalFire")) > 0) && Mathf.Abs(Input.GetAxis("VerticalFire")) > 0) {
+        } else if (!(Mathf.Abs(Input.GetAxis("HorizontalMove")) > 0 || Mathf.Abs(Input.GetAxis("VerticalMove")) > 0) && !(Mathf.Abs(Input.GetAxis("HorizontalFire")) > 0) && Mathf.Abs(Input.GetAxis("VerticalFire")) > 0) {
             if (Input.GetAxis("VerticalFire") < 0)
             {
                 _componentPackedSprite.DoAnim("IdleAttackSouth");
@@ -294,7 +294,7 @@ public class PlayerController : MonoBehaviour {
                 _componentPackedSprite.DoAnim("IdleAttackNorth");
                 _componentPackedSpriteShield.DoAnim("IdleAttackNorth");
             }
-        } else if ((!(Mathf.Abs(Input.GetAxis("HorizontalMove")) > 0) || Mathf.Abs(Input.GetAxis("VerticalMove")) > 0) && Mathf.Abs(Input.GetAxis("HorizontalFire")) > 0 && Mathf.Abs(Input.GetAxis("VerticalFire")) > 0) {
+        } else if (!(Mathf.Abs(Input.GetAxis("HorizontalMove")) > 0 || Mathf.Abs(Input.GetAxis("VerticalMove")) > 0) && Mathf.Abs(Input.GetAxis("HorizontalFire")) > 0 && Mathf.Abs(Input.GetAxis("VerticalFire")) > 0) {
             if (Input.GetAxis("HorizontalFire") > 0 && Input.GetAxis("VerticalFire") < 0)
             {
                 _componentPackedSprite.DoAnim("IdleAttackSouthEast");
