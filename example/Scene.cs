@@ -70,6 +70,7 @@ public class Scene {
 			return Status();
 		} else if (words.Length == 1 && (words[0] == "pause" || words[0] == "resume")) {
 			string message = words[0] == "pause" ? "OnPause" : "OnResume";
+			Time.timeScale = words[0] == "pause" ? 0f : 1f;
 			foreach (GameObject go in Object.FindObjectsOfType(typeof(GameObject))) {
 				go.SendMessage(message);
 			}

@@ -217,17 +217,30 @@ public class JobTests : SceneTest {
 	[Fact]
 	public void PauseStopsPlayAndResumeStartsItAgain() {
 		scene.Command("start");
+		scene.Command("fire 1 0");
+		Engine.Frame();
+		scene.Command("fire 0 0");
+		GameObject shot = GameObject.FindWithTag("Player Projectile");
 		scene.Command("move 1 0");
 		Mechanics().PowerUpState = "Rate";
 		Mechanics().PowerUpTimer = 0.5f;
 		Assert.Equal("paused", scene.Command("pause"));
-		Engine.Run(1f);
+		Vector3 shotPosition = shot.transform.position;
+		GameObject drop = Spawn("Drop", 0, 0);
+		drop.GetComponent<DropMechanics>().SoulHeartType = "Normal";
+		Engine.Run(2f);
+		Assert.True(drop);
 		Assert.Equal(0f, Player().transform.position.x);
 		Assert.Equal("Rate", Mechanics().PowerUpState);
+		Assert.True(shot);
+		Assert.Equal(shotPosition, shot.transform.position);
 		scene.Command("resume");
 		Engine.Run(0.6f);
 		Assert.Equal(6f, Player().transform.position.x, 3);
 		Assert.Equal("Normal", Mechanics().PowerUpState);
+		Assert.False(drop);
+		Assert.True(shot);
+		Assert.True(shot.transform.position.x > shotPosition.x);
 		Assert.Equal(Scene.Help, scene.Command("jump"));
 	}
 

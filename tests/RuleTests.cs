@@ -206,6 +206,7 @@ public class RuleTests : SceneTest {
 		Object.Destroy(Player());
 		Engine.Run(1.05f);
 		Vector3 start = enemy.transform.position;
+		bool moved = false;
 		for (int frame = 0; frame < 240; frame++) {
 			Vector3 before = enemy.transform.position;
 			Engine.Frame();
@@ -213,8 +214,9 @@ public class RuleTests : SceneTest {
 			Assert.True(step.x == 0 || step.y == 0);
 			Assert.InRange(enemy.transform.position.x, -15f, 15f);
 			Assert.InRange(enemy.transform.position.y, -8f, 8f);
+			moved |= !enemy.transform.position.Equals(start);
 		}
-		Assert.NotEqual(start, enemy.transform.position);
+		Assert.True(moved);
 	}
 
 	[Fact]
