@@ -228,7 +228,8 @@ public class Scene {
 		gamePlayController.player = player;
 		gamePlayController.scoreUI = score.gameObject;
 		gamePlayController.enemyPrefabs = enemies;
-		gamePlayController.enemyPrefabsSurvivalMode = new GameObject[] { enemies[0] };
+		gamePlayController.enemyPrefabsSurvivalMode = new GameObject[] { enemies[0], enemies[1] };
+		gamePlayController.enemyMinParLevel = 30;
 		gamePlayController.totalEnemiesPerLevel = new int[] { 3, 4, 5 };
 		gamePlayController.spawnIntervalPerLevel = new float[] { 1.0f, 0.8f, 0.6f };
 		gamePlayController.minPrefabLocation = new int[] { 0, 2, 5 };
@@ -270,6 +271,8 @@ public class Scene {
 
 	private GameObject Spawner(GameObject enemy, float initialWaveDelay, float spawnInterval, int wavesPerLevel) {
 		GameObject spawner = Prefab(enemy.name + " Spawner " + initialWaveDelay, "Untagged", 0);
+		// Each spawner stands at its own place along the top of the arena.
+		spawner.transform.position = new Vector3(6 * initialWaveDelay - 12, 6, 0);
 		SpawnerController spawnerController = spawner.AddComponent<SpawnerController>();
 		spawnerController.enemy = enemy;
 		spawnerController.initialWaveDelay = initialWaveDelay;

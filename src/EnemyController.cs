@@ -92,9 +92,9 @@ public class EnemyController : MonoBehaviour {
 
 		// At cycle 2 speed is multiplied by 2 (2 * 0.5 + 1).
 		_componentEnemyMechanics.speed = _componentEnemyMechanics.speed * (_componentGamePlayController.CurrentCycle * 0.5f + 1f);
-		// At cycle 1 the interval becomes 0.1 of its value; from cycle 2 up the factor is 1 - 1.8
-		// = -0.8 and the interval goes negative.
-		_componentEnemyMechanics.firingInterval = _componentEnemyMechanics.firingInterval * (1 - (_componentGamePlayController.CurrentCycle * 0.9f));
+		// At cycle 1 the interval becomes 0.1 of its value and stays there in later cycles, so it
+		// never goes to zero or below.
+		_componentEnemyMechanics.firingInterval = _componentEnemyMechanics.firingInterval * Mathf.Clamp(1 - (_componentGamePlayController.CurrentCycle * 0.9f), 0.1f, 1f);
 	}
 
 	private void SpawnDelay() {

@@ -187,7 +187,7 @@ public class GamePlayController : MonoBehaviour {
 		isEnemySpawnerReady = false;
 		
 		if (GameObject.FindWithTag("Player") && isParLevel()) {
-			Instantiate(enemyPrefabsSurvivalMode[Random.Range(0,1)], transform.position, transform.rotation);
+			Instantiate(enemyPrefabsSurvivalMode[Random.Range(0,enemyPrefabsSurvivalMode.Length)], transform.position, transform.rotation);
 			_enemyCount += 1;
 		}
 		
@@ -196,21 +196,21 @@ public class GamePlayController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Hysteresis: above 50 live enemies spawning stops and resumes only once the count drops to 30
-	/// or below.
+	/// Hysteresis: above enemyMaxParLevel live enemies spawning stops and resumes only once the
+	/// count drops to enemyMinParLevel or below.
 	/// </summary>
 	bool isParLevel() {
 		print (_enemyCount);
 		print (_isPar);
-		if (_enemyCount > 50) {
+		if (_enemyCount > enemyMaxParLevel) {
 			_isPar = false;
 			return false;
 		}
-		else if (_enemyCount <= 30 && !_isPar) {
+		else if (_enemyCount <= enemyMinParLevel && !_isPar) {
 			_isPar = true;
 			return true;
 		}
-		else if (_enemyCount <= 50 && !_isPar) {
+		else if (_enemyCount <= enemyMaxParLevel && !_isPar) {
 			return false;
 		}
 		else {

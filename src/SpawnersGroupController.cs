@@ -20,7 +20,7 @@ public class SpawnersGroupController : MonoBehaviour {
 	
 	void SpawnTheSpawners() {
 		foreach (GameObject spawner in spawners) {
-			Instantiate (spawner, transform.position, transform.rotation);
+			Instantiate (spawner, spawner.transform.position, spawner.transform.rotation);
 		}
 		Destroy (gameObject);
 	}

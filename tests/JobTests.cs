@@ -29,6 +29,7 @@ public class JobTests : SceneTest {
 		Engine.Run(0.1f);
 		Assert.Empty(Clones("Level 1 Spawners"));
 		Assert.Equal(2, All<SpawnerController>().Length);
+		Assert.All(All<SpawnerController>(), spawner => Assert.Equal(scene.prefabs[spawner.gameObject.name.Replace("(Clone)", "")].transform.position, spawner.transform.position));
 		Engine.Run(1.0f);
 		Assert.Single(All<EnemyController>());
 		Engine.Run(1.4f);
@@ -290,6 +291,7 @@ public class JobTests : SceneTest {
 		Engine.Run(2f);
 		Assert.InRange(All<EnemyController>().Length, 5, 6);
 		Assert.True(RunUntil(() => All<EnemyController>().Length == 51, 20));
+		Assert.Equal(2, All<EnemyController>().Select(enemy => enemy.gameObject.name).Distinct().Count());
 		Engine.Run(1.5f);
 		Assert.Equal(51, All<EnemyController>().Length);
 		EnemyMechanics[] enemies = All<EnemyMechanics>();

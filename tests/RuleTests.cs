@@ -23,6 +23,10 @@ public class RuleTests : SceneTest {
 		EnemyMechanics enemy = All<EnemyMechanics>().Single();
 		Assert.Equal(0.06f, enemy.speed, 4);
 		Assert.Equal(0.5f, enemy.firingInterval, 4);
+		scene.gameController.CurrentCycle = 2;
+		GameObject later = Spawn("Wanderer", 0, 0);
+		Engine.Frame();
+		Assert.Equal(0.5f, later.GetComponent<EnemyMechanics>().firingInterval, 4);
 	}
 
 	[Fact]
