@@ -41,7 +41,7 @@ public class EnemyController : MonoBehaviour {
 	
 	private EnemyMechanics _componentEnemyMechanics;
 	private PackedSprite _componentPackedSprite;
-	private GameController _componentGamePlayController;
+	private GameController _componentGameController;
 	private ScoreController _componentScoreController;
 	
 	private bool _isMonsterSpawned = false;
@@ -63,7 +63,7 @@ public class EnemyController : MonoBehaviour {
 	void Start () {
 		_componentEnemyMechanics = (EnemyMechanics)gameObject.GetComponent(typeof(EnemyMechanics));
 		_componentPackedSprite = (PackedSprite)gameObject.GetComponentInChildren(typeof(PackedSprite));
-		_componentGamePlayController = (GameController)GameObject.Find("Game Controller").GetComponent(typeof(GameController));
+		_componentGameController = (GameController)GameObject.Find("Game Controller").GetComponent(typeof(GameController));
 		_componentScoreController = (ScoreController)GameObject.Find("Score").GetComponent(typeof(ScoreController));
 		_componentAudioController = (AudioController)GameObject.Find("AudioController").GetComponent(typeof(AudioController));
 		
@@ -91,10 +91,10 @@ public class EnemyController : MonoBehaviour {
 		}
 
 		// At cycle 2 speed is multiplied by 2 (2 * 0.5 + 1).
-		_componentEnemyMechanics.speed = _componentEnemyMechanics.speed * (_componentGamePlayController.CurrentCycle * 0.5f + 1f);
+		_componentEnemyMechanics.speed = _componentEnemyMechanics.speed * (_componentGameController.CurrentCycle * 0.5f + 1f);
 		// At cycle 1 the interval becomes 0.1 of its value and stays there in later cycles, so it
 		// never goes to zero or below.
-		_componentEnemyMechanics.firingInterval = _componentEnemyMechanics.firingInterval * Mathf.Clamp(1 - (_componentGamePlayController.CurrentCycle * 0.9f), 0.1f, 1f);
+		_componentEnemyMechanics.firingInterval = _componentEnemyMechanics.firingInterval * Mathf.Clamp(1 - (_componentGameController.CurrentCycle * 0.9f), 0.1f, 1f);
 	}
 
 	private void SpawnDelay() {
@@ -138,13 +138,13 @@ public class EnemyController : MonoBehaviour {
 
 	IEnumerator CheckGameStateCoroutine() {
 		yield return new WaitForSeconds(5.0f);
-		_componentGamePlayController.ChangeEnemyCounter(-1);
+		_componentGameController.ChangeEnemyCounter(-1);
 		Destroy(gameObject);
 	}
 
 	void OnTriggerEnter(Collider otherObject) {
 		if (otherObject.gameObject.tag == "Player") {
-			_componentGamePlayController.ChangeEnemyCounter(-1);
+			_componentGameController.ChangeEnemyCounter(-1);
 			Instantiate(deathParticle, transform.position, transform.rotation);
 			// Contact with the player kills the enemy outright without a drop or score.
 			AudioSource.PlayClipAtPoint((AudioClip)_componentAudioController.soundEffects[2].clip, transform.position, (float)_componentAudioController.EffectsVolume);
@@ -271,7 +271,7 @@ public class EnemyController : MonoBehaviour {
 			Instantiate(pointsParticle, transform.position, transform.rotation);
 			_componentScoreController.ScoreReport(_componentEnemyMechanics.points);
 
-			_componentGamePlayController.ChangeEnemyCounter(-1);
+			_componentGameController.ChangeEnemyCounter(-1);
 			Destroy(gameObject);
 		}
 	}
@@ -281,7 +281,7 @@ public class EnemyController : MonoBehaviour {
 	/// numberOfDeathSpawns copies of deathSpawnObject.
 	/// </summary>
 	public void KillEnemy() {
-		_componentGamePlayController.ChangeEnemyCounter(-1);
+		_componentGameController.ChangeEnemyCounter(-1);
 
 		if (_componentEnemyMechanics.DeathType == "Spawner") {
 			for (int i=0; i < _componentEnemyMechanics.numberOfDeathSpawns; i++) {

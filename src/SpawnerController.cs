@@ -15,11 +15,11 @@ public class SpawnerController : MonoBehaviour {
 	private bool _isSpawnerReady = true;
 	private bool isWaveDelay = true;
 	
-	private GameController _componentGamePlayController;
+	private GameController _componentGameController;
 
 	// Use this for initialization
 	void Start () {
-		_componentGamePlayController = GameObject.Find("Game Controller").GetComponent<GameController>();
+		_componentGameController = GameObject.Find("Game Controller").GetComponent<GameController>();
 		StartCoroutine (WaveDelay ());
 	}
 	
@@ -58,7 +58,7 @@ public class SpawnerController : MonoBehaviour {
 		// Counts each spawn as a wave and reports it so the controller can tell when the level is
 		// populated.
 		_currentWave += 1;
-		_componentGamePlayController.ChangeEnemyCounter(1);
+		_componentGameController.ChangeEnemyCounter(1);
 		yield return new WaitForSeconds(spawnInterval);
 		
 		_isSpawnerReady = true;
