@@ -11,7 +11,7 @@ public class PlayerController : MonoBehaviour {
     private PlayerMechanics _componentPlayerMechanics;
     private PackedSprite _componentPackedSprite;
     private PackedSprite _componentPackedSpriteShield;
-    private DamageFlash _componentGUITextureDamage;
+    private DamageFlash _componentDamageFlash;
     private ShieldTextController _componentShieldTextController;
     private int _shieldIndexTemp;
 
@@ -57,7 +57,7 @@ public class PlayerController : MonoBehaviour {
         _componentPlayerMechanics = gameObject.GetComponent<PlayerMechanics>();
         _componentPackedSprite = gameObject.GetComponentInChildren<PackedSprite>();
         _componentAudioController = GameObject.Find("AudioController").GetComponent<AudioController>();
-        _componentGUITextureDamage = GameObject.Find("Damage").GetComponent<DamageFlash>();
+        _componentDamageFlash = GameObject.Find("Damage").GetComponent<DamageFlash>();
         _componentShieldTextController = GameObject.Find("Shield").GetComponent<ShieldTextController>();
         // Caches the shield sprite for the starting index. CheckEnergy refreshes the cache
         // whenever ShieldSpriteObjectIndex changes.
@@ -80,7 +80,7 @@ public class PlayerController : MonoBehaviour {
             // entirely, with no flash, sound or energy loss.
             if (_componentPlayerMechanics.Energy > 0) {
                 if (isGodMode == false) {
-                    _componentGUITextureDamage.FlashWhenHit();
+                    _componentDamageFlash.FlashWhenHit();
                     AudioSource.PlayClipAtPoint(_componentAudioController.soundEffects[0].clip, transform.position, _componentAudioController.EffectsVolume);
                     // Each hit costs 0.2 energy, which is 20 on the shield text.
                     _componentPlayerMechanics.Energy -= 0.2f;
