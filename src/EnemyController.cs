@@ -147,13 +147,13 @@ public class EnemyController : MonoBehaviour {
 			_componentGameController.ChangeEnemyCounter(-1);
 			Instantiate(deathParticle, transform.position, transform.rotation);
 			// Contact with the player kills the enemy outright without a drop or score.
-			AudioSource.PlayClipAtPoint((AudioClip)_componentAudioController.soundEffects[2].clip, transform.position, (float)_componentAudioController.EffectsVolume);
+			AudioSource.PlayClipAtPoint(_componentAudioController.soundEffects[2].clip, transform.position, _componentAudioController.EffectsVolume);
 			Destroy(gameObject);
 		} else if (otherObject.gameObject.tag == "Player Projectile") {
 			// Damage is subtracted here; the death itself is handled by CheckLife in the next
 			// Update.
 			_componentEnemyMechanics.ApplyDamage(otherObject.GetComponent<ProjectileMechanics>().power);
-			AudioSource.PlayClipAtPoint((AudioClip)_componentAudioController.soundEffects[2].clip, transform.position, (float)_componentAudioController.EffectsVolume);
+			AudioSource.PlayClipAtPoint(_componentAudioController.soundEffects[2].clip, transform.position, _componentAudioController.EffectsVolume);
 		}
 	}
 
@@ -229,7 +229,7 @@ public class EnemyController : MonoBehaviour {
 		}
 		
 		// cue enemy shot sound effect >>>> MAKE SURE ALL ENEMY FIRE SHARE A CUEING INTEGER! <<<<
-		AudioSource.PlayClipAtPoint((AudioClip)_componentAudioController.soundEffects[3].clip, transform.position, (float)_componentAudioController.EffectsVolume);
+		AudioSource.PlayClipAtPoint(_componentAudioController.soundEffects[3].clip, transform.position, _componentAudioController.EffectsVolume);
 		
 		// The next shot comes 0.5 to 1.5 times firingInterval later, so enemies that spawned
 		// together drift out of step.
