@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of shared/jobs.md, through the scene that the start builds.
+/// One test a job that the game offers, through the scene that the start builds.
 /// </summary>
 public class JobTests : SceneTest {
 
